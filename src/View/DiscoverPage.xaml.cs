@@ -1,0 +1,48 @@
+using System;
+using FreshRelease.Model;
+using FreshRelease.ViewModel;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace FreshRelease.View
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DiscoverPage : ContentPage
+    {
+        DiscoverPageViewModel _viewModel;
+
+        public DiscoverPage()
+        {
+            InitializeComponent();
+            this.BindingContext = _viewModel = new DiscoverPageViewModel();
+            // Starts the first load on construction; a later pull to refresh reruns the same
+            // command.
+            _viewModel.LoadItemsCommand.Execute(null);
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            _viewModel.OnAppearing();
+        }
+
+        void Button_Clicked(object sender, EventArgs e)
+        {
+            ReleaseModel preItem = (ReleaseModel)((Button)sender).BindingContext;
+            // Removal is matched by DisplayTitle, so entries sharing a title may be affected
+            // together.
+            _viewModel.RemoveItem(preItem.DisplayTitle);
+            ReleaseModel item = new ReleaseModel { ReleaseTitle = preItem.ReleaseTitle, 
+                DisplayTitle = preItem.DisplayTitle, 
+                ReleaseDate = preItem.ReleaseDate, 
+                ReleaseType = preItem.ReleaseType, 
+                Image = preItem.Image, 
+                AlbumSongName = preItem.AlbumSongName, 
+                ArtistName = preItem.ArtistName, 
+                ID = Guid.NewGuid().ToString()};
+            // Receivers subscribed to "AddItem" with this page as sender type get the copy with a
+            // new ID; the ID differs from the removed entry's.
+            MessagingCenter.Send(this, "AddItem", item);
+        }
+    }
+}
