@@ -30,6 +30,9 @@ namespace FreshRelease.Tests
         {
             Preferences.Folder = Path.Combine(Path.GetTempPath(), "FreshReleaseTests", Guid.NewGuid().ToString("N"));
             Console.SetOut(TextWriter.Synchronized(Output));
+            foreach (var id in Scheduled.Keys.ToList())
+                CrossLocalNotifications.Current.Cancel(id);
+            Platform.Alerts.Clear();
         }
 
         public void Dispose()
@@ -43,17 +46,21 @@ namespace FreshRelease.Tests
 
         protected static PopupPage Popup => PopupNavigation.Instance.PopupStack.LastOrDefault();
 
-        /// <summary>A start of the app with the storage left by the last one, as after a restart.</summary>
+        /// <summary>
+        /// A start of the app with the storage and the scheduled notifications left by the last
+        /// one, as after a restart.
+        /// </summary>
         protected App Start()
         {
             while (PopupNavigation.Instance.PopupStack.Count > 0)
                 PopupNavigation.Instance.PopAsync();
-            foreach (var id in Scheduled.Keys.ToList())
-                CrossLocalNotifications.Current.Cancel(id);
-            Platform.Alerts.Clear();
-            // The last app's view model is gone, so it takes no more messages.
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
+            // The last app is gone with its process on a phone, so its view model takes no more messages.
+            if (App.viewModel != null)
+            {
+                MessagingCenter.Unsubscribe<AddNewItem, ReleaseModel>(App.viewModel, "AddItem");
+                MessagingCenter.Unsubscribe<AddNewItem, ReleaseModel>(App.viewModel, "UpdateItem");
+                MessagingCenter.Unsubscribe<DiscoverPage, ReleaseModel>(App.viewModel, "AddItem");
+            }
 
             Platform.Init();
             var app = new App();
@@ -61,11 +68,12 @@ namespace FreshRelease.Tests
             return app;
         }
 
-        /// <summary>A first start, with the help popup closed.</summary>
+        /// <summary>A start, with the help popup of a first start closed, on the Home tab.</summary>
         protected UnreleasedPage StartHome()
         {
             var app = Start();
-            PopupNavigation.Instance.PopAsync();
+            if (Popup is HelpPage)
+                PopupNavigation.Instance.PopAsync();
             return (UnreleasedPage)Platform.TabPage((Shell)app.MainPage, 0);
         }
 

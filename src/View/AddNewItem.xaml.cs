@@ -44,6 +44,8 @@ namespace FreshRelease.View
                     ReleaseTitle = item.ReleaseTitle,
                         ReleaseType = item.ReleaseType,
                         NotificationId=item.NotificationId,
+                        MonthlyNotificationId=item.MonthlyNotificationId,
+                        WeeklyNotificationId=item.WeeklyNotificationId,
                         AlbumSongName=item.AlbumSongName,
                         ArtistName=item.ArtistName
                    

@@ -50,6 +50,8 @@ namespace FreshRelease.ViewModel
                     MaxNotificationId = 3;
                 }
                 item.NotificationId = MaxNotificationId;
+                item.MonthlyNotificationId = ++MaxNotificationId;
+                item.WeeklyNotificationId = ++MaxNotificationId;
 
                 Items.Add(item);
                 AllItems.Add(item);
@@ -66,6 +68,8 @@ namespace FreshRelease.ViewModel
                     MaxNotificationId = 3;
                 }
                 item.NotificationId = MaxNotificationId;
+                item.MonthlyNotificationId = ++MaxNotificationId;
+                item.WeeklyNotificationId = ++MaxNotificationId;
 
                 Items.Add(item);
                 AllItems.Add(item);
@@ -163,15 +167,16 @@ namespace FreshRelease.ViewModel
 
         /// <summary>
         /// Max throws on an empty list. The catch then leaves the id at 0, so the next added item
-        /// gets 3. Only Items, the upcoming releases, is scanned.
+        /// gets 3. All stored items are scanned, with all three of their ids, so that no new id
+        /// takes the place of a reminder still scheduled.
         /// </summary>
         private void SetMaxPushNotificationId()
         {
-            if (Items != null)
+            if (AllItems != null)
             {
                 try
                 {
-                    MaxNotificationId = Items.Max(x => x.NotificationId);
+                    MaxNotificationId = AllItems.Max(x => Math.Max(x.NotificationId, Math.Max(x.MonthlyNotificationId, x.WeeklyNotificationId)));
                 }
                 catch (Exception)
                 {
