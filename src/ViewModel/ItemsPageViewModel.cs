@@ -82,11 +82,18 @@ namespace FreshRelease.ViewModel
             {
                 var items = Items.Where(x => x.ID == item.ID).FirstOrDefault();
                 var index = Items.IndexOf(items);
-                // An index of -1 means the item is not in that list, for example a past release
-                // that is absent from Items. That list is then left unchanged.
+                // An index of -1 means the item is not in that list: a past release is absent
+                // from Items, an upcoming one from Items2. That list is then left unchanged.
                 if (index != -1)
                 {
                     Items[index] = item;
+                }
+
+                var releasedItems = Items2.Where(x => x.ID == item.ID).FirstOrDefault();
+                var index3 = Items2.IndexOf(releasedItems);
+                if (index3 != -1)
+                {
+                    Items2[index3] = item;
                 }
 
                 var allitems = AllItems.Where(x => x.ID == item.ID).FirstOrDefault();
