@@ -119,7 +119,8 @@ namespace FreshRelease.ViewModel
             return true;
         }
 
-        public bool IsBusy { get; private set; }
+        bool _isBusy;
+        public bool IsBusy { get => _isBusy; private set => SetProperty(ref _isBusy, value); }
 
         async void OnAddItem(object obj)
         {
