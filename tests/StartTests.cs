@@ -3,6 +3,7 @@ using System.Linq;
 using FreshRelease.View;
 using TextPlatform;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace FreshRelease.Tests
@@ -24,6 +25,8 @@ namespace FreshRelease.Tests
             Assert.Equal(DateTime.Today.AddDays(24).AddHours(19), Scheduled[2].NotifyTime);
             Assert.Contains("AppCenter started: Analytics, Crashes", Output.ToString());
             Assert.IsType<HelpPage>(Popup);
+            Assert.True(FontRegistrar.HasFont("fa-solid").Item1);
+            Assert.True(FontRegistrar.HasFont("fa-regular").Item1);
 
             Start();
             Assert.Null(Popup);

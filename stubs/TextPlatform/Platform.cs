@@ -1,7 +1,6 @@
 // Stand-in for the phone platform that hosts Xamarin.Forms: what Xamarin.Forms needs to run off a
 // phone, alerts written as lines, and in place of a renderer a plain text view of a page.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -24,6 +23,7 @@ namespace TextPlatform
         {
             Device.PlatformServices = new PlatformServices();
             DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
+            Registrar.Registered.Register(typeof(EmbeddedFont), typeof(EmbeddedFontLoader));
             Registrar.RegisterAll(new[] { typeof(ExportFontAttribute) });
             MessagingCenter.Unsubscribe<Page, AlertArguments>(AlertSubscriber, Page.AlertSignalName);
             MessagingCenter.Subscribe<Page, AlertArguments>(AlertSubscriber, Page.AlertSignalName, (page, alert) =>
@@ -113,6 +113,20 @@ namespace TextPlatform
     class SystemResourcesProvider : ISystemResourcesProvider
     {
         public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+    }
+
+    /// <summary>Writes an exported font out to a file, where a renderer would load it from.</summary>
+    class EmbeddedFontLoader : IEmbeddedFontLoader
+    {
+        public (bool, string) LoadFont(EmbeddedFont font)
+        {
+            var path = Path.Combine(Path.GetTempPath(), font.FontName);
+            using (var file = File.Create(path))
+            {
+                font.ResourceStream.CopyTo(file);
+            }
+            return (true, path);
+        }
     }
 
     class PlatformServices : IPlatformServices
