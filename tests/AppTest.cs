@@ -101,6 +101,12 @@ namespace FreshRelease.Tests
             return Platform.ItemViews(list).First(v => match((ReleaseModel)v.BindingContext));
         }
 
+        /// <summary>Invokes the row's swipe item "Delete", as a swipe and a tap on it do.</summary>
+        protected static void SwipeDelete(Xamarin.Forms.View row)
+        {
+            Find<SwipeView>(row).RightItems.Cast<SwipeItem>().Single(s => s.Text == "Delete").OnInvoked();
+        }
+
         /// <summary>Fills the open Add popup and saves it.</summary>
         protected static void Fill(int type, string name, DateTime date, string artist = null, string album = null)
         {

@@ -51,7 +51,7 @@ namespace FreshRelease.Tests
             Add(home, 2, "Dune", DateTime.Today.AddDays(5));
 
             var row = Row(List(home, 0), item => item.ReleaseTitle == "Dune");
-            Find<SwipeView>(row).RightItems.Cast<SwipeItem>().Single(s => s.Text == "Delete").OnInvoked();
+            SwipeDelete(row);
 
             Assert.Empty(App.viewModel.Items);
             Assert.DoesNotContain("Dune", Stored);
@@ -132,7 +132,7 @@ namespace FreshRelease.Tests
             Add(home, 4, "Zelda", DateTime.Today.AddDays(-3));
             List(home, 0).SelectedItem = App.viewModel.Items.Single(i => i.ReleaseTitle == "Fair");
             Fill(1, "Gala", DateTime.Today.AddDays(12));
-            Find<SwipeView>(Row(List(home, 0), i => i.ReleaseTitle == "Dune")).RightItems.Cast<SwipeItem>().Single().OnInvoked();
+            SwipeDelete(Row(List(home, 0), i => i.ReleaseTitle == "Dune"));
 
             StartHome();
 
