@@ -41,6 +41,8 @@ namespace FreshRelease.Tests
             Assert.Equal("Your event 'Fair' is today!", Scheduled[3].Body);
             Assert.Contains(item.ID, Stored);
             Assert.Contains("- Fair | " + item.DisplayDate + " | 5 day(s) away", Platform.Text(home));
+            Add(home, 3, null, DateTime.Today.AddDays(6), "Frank Herbert", "Dune");
+            Assert.Contains("- Frank Herbert - Dune | ", Platform.Text(home));
             Assert.True(SpinWait.SpinUntil(() => Output.ToString().Contains("Analytics event: ITEM ADDED Item Type=Event"), 5000));
         }
 
@@ -60,11 +62,13 @@ namespace FreshRelease.Tests
         [Fact]
         public void ArchiveButtonSwitchesBetweenUpcomingAndReleased()
         {
+            Add(StartHome(), 3, null, DateTime.Today.AddDays(-3), "Frank Herbert", "Dune");
             var home = StartHome();
             var archive = All<ImageButton>(home).Last();
 
             archive.SendClicked();
             Assert.Contains("Released Items" + Environment.NewLine + "- Christmas Day", Platform.Text(home));
+            Assert.Contains("- Frank Herbert - Dune", Platform.Text(home));
             Assert.False(List(home, 0).IsVisible);
 
             archive.SendClicked();

@@ -120,14 +120,14 @@ namespace FreshRelease.Tests
         }
 
         [Fact]
-        public void DisplayTitleJoinsArtistAndSongForMusicOnly_DaysAwayCountsWholeDays()
+        public void DisplayTitleJoinsArtistAndSongForMusicAndBooks_DaysAwayCountsWholeDays()
         {
             var date = DateTime.Today.AddDays(4);
             var music = new ReleaseModel { ReleaseType = "Music", ReleaseTitle = "x", ArtistName = "Queen", AlbumSongName = "Opera", ReleaseDate = date };
             var book = new ReleaseModel { ReleaseType = "Book", ReleaseTitle = "Dune", ArtistName = "Herbert", AlbumSongName = "Dune", ReleaseDate = DateTime.Today.AddDays(-2) };
 
             Assert.Equal("Queen - Opera", music.DisplayTitle);
-            Assert.Equal("Dune", book.DisplayTitle);
+            Assert.Equal("Herbert - Dune", book.DisplayTitle);
             Assert.Equal("4 day(s) away", music.DaysAway);
             Assert.Equal("-2 day(s) away", book.DaysAway);
         }

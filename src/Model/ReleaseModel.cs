@@ -11,13 +11,13 @@ namespace FreshRelease.Model
         public string ReleaseTitle { get; set; }
 
         /// <summary>
-        /// Setting this stores into ReleaseTitle, but for music items the getter ignores
-        /// ReleaseTitle and returns "Artist - Song".
+        /// Setting this stores into ReleaseTitle, but for music and book items the getter ignores
+        /// ReleaseTitle and returns "Artist - Song" (for a book, "Author - Title").
         /// </summary>
         public string DisplayTitle { 
             get
             {
-                if(ReleaseType.ToLower() == "music")
+                if(ReleaseType.ToLower() == "music" || ReleaseType.ToLower() == "book")
                 {
                     return ArtistName + " - " + AlbumSongName;
                 }
