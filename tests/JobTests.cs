@@ -57,6 +57,7 @@ namespace FreshRelease.Tests
 
             Assert.Empty(App.viewModel.Items);
             Assert.DoesNotContain("Dune", Stored);
+            Assert.Equal(new[] { 1, 2 }, Scheduled.Keys.OrderBy(id => id));
         }
 
         [Fact]

@@ -155,8 +155,11 @@ namespace FreshRelease.ViewModel
         internal void RemoveItem(ReleaseModel obb)
         {
             // Single throws unless exactly one stored item has this ID. Items and Items2 are
-            // matched by reference, so a missing entry there is ignored.
+            // matched by reference, so a missing entry there is ignored. Its reminders go with it.
             _allItems.Remove(_allItems.Where(i => i.ID == obb.ID).Single());
+            CrossLocalNotifications.Current.Cancel(obb.NotificationId);
+            CrossLocalNotifications.Current.Cancel(obb.MonthlyNotificationId);
+            CrossLocalNotifications.Current.Cancel(obb.WeeklyNotificationId);
             Items.Remove(obb);
             Items2.Remove(obb);
             SaveItems();
