@@ -29,6 +29,10 @@ namespace FreshRelease.Tests
             Assert.Equal(ids, ItemReminderIds);
             Assert.Equal(3, Scheduled.Values.Count(n => n.Body.Contains("'Dune Two'")));
             Assert.DoesNotContain(Scheduled.Values, n => n.Body.Contains("'Dune'"));
+
+            List(home, 0).SelectedItem = App.viewModel.Items.First(i => i.ReleaseTitle == "Dune Two");
+            Fill(2, "Dune Two", DateTime.Today.AddDays(5));
+            Assert.Single(Scheduled.Values, n => n.Body.Contains("'Dune Two'"));
         }
 
         [Fact]

@@ -104,7 +104,10 @@ namespace FreshRelease.ViewModel
                 }
 
                 // This reuses the item's existing ids, so the new schedule takes the place of the
-                // old one.
+                // old one; the month and week reminders are cancelled first, as the new date may
+                // be too close for them.
+                CrossLocalNotifications.Current.Cancel(item.MonthlyNotificationId);
+                CrossLocalNotifications.Current.Cancel(item.WeeklyNotificationId);
                 SetPushNotification(item);
                 SaveItems();
             });
