@@ -80,27 +80,27 @@ namespace FreshRelease.ViewModel
 
             MessagingCenter.Subscribe<AddNewItem, ReleaseModel>(this, "UpdateItem", (sender, item) =>
             {
-                var items = Items.Where(x => x.ID == item.ID).FirstOrDefault();
-                var index = Items.IndexOf(items);
+                var upcomingItem = Items.Where(x => x.ID == item.ID).FirstOrDefault();
+                var upcomingIndex = Items.IndexOf(upcomingItem);
                 // An index of -1 means the item is not in that list: a past release is absent
                 // from Items, an upcoming one from Items2. That list is then left unchanged.
-                if (index != -1)
+                if (upcomingIndex != -1)
                 {
-                    Items[index] = item;
+                    Items[upcomingIndex] = item;
                 }
 
-                var releasedItems = Items2.Where(x => x.ID == item.ID).FirstOrDefault();
-                var index3 = Items2.IndexOf(releasedItems);
-                if (index3 != -1)
+                var releasedItem = Items2.Where(x => x.ID == item.ID).FirstOrDefault();
+                var releasedIndex = Items2.IndexOf(releasedItem);
+                if (releasedIndex != -1)
                 {
-                    Items2[index3] = item;
+                    Items2[releasedIndex] = item;
                 }
 
-                var allitems = AllItems.Where(x => x.ID == item.ID).FirstOrDefault();
-                var index2 = AllItems.IndexOf(allitems);
-                if (index2 != -1)
+                var storedItem = AllItems.Where(x => x.ID == item.ID).FirstOrDefault();
+                var storedIndex = AllItems.IndexOf(storedItem);
+                if (storedIndex != -1)
                 {
-                    AllItems[index2] = item;
+                    AllItems[storedIndex] = item;
                 }
 
                 // This reuses the item's existing ids, so the new schedule takes the place of the
@@ -155,16 +155,16 @@ namespace FreshRelease.ViewModel
             CrossLocalNotifications.Current.Show(dynamicMessage, dynamicMessage2, 2, dynamicDateTime.AddDays(10));     // Schedule your second notification
         }
 
-        internal void RemoveItem(ReleaseModel obb)
+        internal void RemoveItem(ReleaseModel item)
         {
             // Single throws unless exactly one stored item has this ID. Items and Items2 are
             // matched by reference, so a missing entry there is ignored. Its reminders go with it.
-            _allItems.Remove(_allItems.Where(i => i.ID == obb.ID).Single());
-            CrossLocalNotifications.Current.Cancel(obb.NotificationId);
-            CrossLocalNotifications.Current.Cancel(obb.MonthlyNotificationId);
-            CrossLocalNotifications.Current.Cancel(obb.WeeklyNotificationId);
-            Items.Remove(obb);
-            Items2.Remove(obb);
+            _allItems.Remove(_allItems.Where(i => i.ID == item.ID).Single());
+            CrossLocalNotifications.Current.Cancel(item.NotificationId);
+            CrossLocalNotifications.Current.Cancel(item.MonthlyNotificationId);
+            CrossLocalNotifications.Current.Cancel(item.WeeklyNotificationId);
+            Items.Remove(item);
+            Items2.Remove(item);
             SaveItems();
         }
 
@@ -340,11 +340,11 @@ namespace FreshRelease.ViewModel
         /// </summary>
         public void SaveItems()
         {
-            ObservableCollection<ReleaseModel> t = Items.OrderBy(x => x.ReleaseDate).ToObservableCollection<ReleaseModel>();
+            ObservableCollection<ReleaseModel> sortedItems = Items.OrderBy(x => x.ReleaseDate).ToObservableCollection<ReleaseModel>();
             Items.Clear();
-            foreach (var thing in t)
+            foreach (var sortedItem in sortedItems)
             {
-                Items.Add(thing);
+                Items.Add(sortedItem);
             }
             // AllItems is what gets stored, so past releases are kept alongside upcoming ones.
             var json = JsonConvert.SerializeObject(AllItems);
@@ -358,9 +358,9 @@ namespace FreshRelease.ViewModel
 
             if (!string.IsNullOrEmpty(Preferences.Get("ItemsList", "")))
             {
-                var json2 = Preferences.Get("ItemsList", "");
-                var t = JsonConvert.DeserializeObject<ObservableCollection<ReleaseModel>>(json2);
-                AllItems = t.OrderBy(x => x.ReleaseDate).ToObservableCollection<ReleaseModel>();
+                var json = Preferences.Get("ItemsList", "");
+                var storedItems = JsonConvert.DeserializeObject<ObservableCollection<ReleaseModel>>(json);
+                AllItems = storedItems.OrderBy(x => x.ReleaseDate).ToObservableCollection<ReleaseModel>();
             }
 
             // When storage is empty or missing, a sample event is shown. It is not written back
