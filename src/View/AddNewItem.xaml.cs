@@ -23,14 +23,14 @@ namespace FreshRelease.View
         /// Only "UnreleaseNew" and "UnreleaseEdit" trigger a send on Save; any other value just
         /// closes the popup.
         /// </summary>
-        public string isUpdate = "";
-        public AddNewItem(string v,ReleaseModel item)
+        public string mode = "";
+        public AddNewItem(string mode,ReleaseModel item)
         {
             InitializeComponent();
 
            
            
-            isUpdate = v;
+            this.mode = mode;
             if (item != null)
             {
 
@@ -129,7 +129,7 @@ namespace FreshRelease.View
            
 
             // A new entry gets a fresh GUID as ID; NotificationId is left unset.
-            if (isUpdate == "UnreleaseNew")
+            if (mode == "UnreleaseNew")
             {
                 var type = (string)picker.SelectedItem;
                 ReleaseModel item = new ReleaseModel
@@ -161,7 +161,7 @@ namespace FreshRelease.View
                
             }
 
-            else if (isUpdate == "UnreleaseEdit")
+            else if (mode == "UnreleaseEdit")
             {
                 var type = (string)picker.SelectedItem;
 
