@@ -114,15 +114,15 @@ namespace FreshRelease.Tests
         {
             var discover = Platform.TabPage((Shell)Start().MainPage, 1);
             var viewModel = (DiscoverPageViewModel)discover.BindingContext;
-            var preItem = new ReleaseModel { ID = "built-in", DisplayTitle = "Avatar 3", ReleaseType = "Movie", ReleaseDate = DateTime.Today.AddDays(40), Image = "\uf008" };
-            viewModel.Items.Add(preItem);
+            var discoverItem = new ReleaseModel { ID = "built-in", DisplayTitle = "Avatar 3", ReleaseType = "Movie", ReleaseDate = DateTime.Today.AddDays(40), Image = "\uf008" };
+            viewModel.Items.Add(discoverItem);
 
             Click(Platform.ItemViews(Find<CollectionView>(discover)).Single(), "+ ADD TO MY LIST");
 
             Assert.Empty(viewModel.Items);
             var item = Assert.Single(App.viewModel.Items);
             Assert.Equal("Avatar 3", item.DisplayTitle);
-            Assert.NotEqual(preItem.ID, item.ID);
+            Assert.NotEqual(discoverItem.ID, item.ID);
             Assert.Contains(item.ID, Stored);
             Assert.Equal("The movie 'Avatar 3' releases today!", Scheduled[item.NotificationId].Body);
             Assert.Equal(5, Scheduled.Count);

@@ -28,17 +28,17 @@ namespace FreshRelease.View
 
         void Button_Clicked(object sender, EventArgs e)
         {
-            ReleaseModel preItem = (ReleaseModel)((Button)sender).BindingContext;
+            ReleaseModel discoverItem = (ReleaseModel)((Button)sender).BindingContext;
             // Removal is matched by DisplayTitle, so entries sharing a title may be affected
             // together.
-            _viewModel.RemoveItem(preItem.DisplayTitle);
-            ReleaseModel item = new ReleaseModel { ReleaseTitle = preItem.ReleaseTitle, 
-                DisplayTitle = preItem.DisplayTitle, 
-                ReleaseDate = preItem.ReleaseDate, 
-                ReleaseType = preItem.ReleaseType, 
-                Image = preItem.Image, 
-                AlbumSongName = preItem.AlbumSongName, 
-                ArtistName = preItem.ArtistName, 
+            _viewModel.RemoveItem(discoverItem.DisplayTitle);
+            ReleaseModel item = new ReleaseModel { ReleaseTitle = discoverItem.ReleaseTitle, 
+                DisplayTitle = discoverItem.DisplayTitle, 
+                ReleaseDate = discoverItem.ReleaseDate, 
+                ReleaseType = discoverItem.ReleaseType, 
+                Image = discoverItem.Image, 
+                AlbumSongName = discoverItem.AlbumSongName, 
+                ArtistName = discoverItem.ArtistName, 
                 ID = Guid.NewGuid().ToString()};
             // Receivers subscribed to "AddItem" with this page as sender type get the copy with a
             // new ID; the ID differs from the removed entry's.
